@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Text;
 
 namespace cmntAndCpyrgt
 {
@@ -55,6 +56,51 @@ namespace cmntAndCpyrgt
         public static string GetUserComment(Image FromImage, string Section)
         {
             return UTag.GetValue(GetUserComment(FromImage), Section, false);
+        }
+
+        /// <summary>
+        /// The whole user comment (tag 0x9286): an 8-byte character code, then the text. "" when
+        /// no item can be had.
+        /// </summary>
+        public static string GetUserComment(Image FromImage)
+        {
+            PropertyItem userComment = GetPropertyItem(FromImage, 0x9286);
+            if (userComment == null || userComment.Value.Length < 8)
+            {
+                return "";
+            }
+            string code = Encoding.ASCII.GetString(userComment.Value, 0, 8);
+            Encoding encoding = code == "UNICODE\0" ? Encoding.Unicode : code == "ASCII\0\0\0" ? Encoding.ASCII : Encoding.Default;
+            return encoding.GetString(userComment.Value, 8, userComment.Value.Length - 8).TrimEnd('\0');
+        }
+
+        /// <summary>
+        /// Writes FromStr as the whole user comment, in UTF-16 behind the "UNICODE\0" code; nothing
+        /// is written when no item can be had, as in SetDateTime.
+        /// </summary>
+        public static void SetUserComment(string FromStr, Image ToImage)
+        {
+            PropertyItem userComment = GetPropertyItem(ToImage, 0x9286);
+            if (userComment != null)
+            {
+                byte[] text = Encoding.Unicode.GetBytes(FromStr);
+                byte[] value = new byte[8 + text.Length];
+                Encoding.ASCII.GetBytes("UNICODE\0").CopyTo(value, 0);
+                text.CopyTo(value, 8);
+                userComment.Value = value;
+                userComment.Len = value.Length;
+                userComment.Type = 7;
+                ToImage.SetPropertyItem(userComment);
+            }
+        }
+
+        /// <summary>
+        /// Retags an item borrowed from the default picture as ExifID, so that it is filed under
+        /// that tag.
+        /// </summary>
+        private static void SetPropItemHeader(PropertyItem Item, int ExifID)
+        {
+            Item.Id = ExifID;
         }
         public static Image BitmapCopy(Image source, Size newSize)
         {
