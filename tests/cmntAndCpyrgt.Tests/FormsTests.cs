@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using cmntAndCpyrgt;
-using Microsoft.Win32;
 using Xunit;
 
 public class FormsTests
@@ -11,7 +9,11 @@ public class FormsTests
     [Fact]
     public void URegistryRestoresEveryControlOfAForm()
     {
-        Registry.CurrentUser.DeleteSubKeyTree(Path.Combine(Application.ProductName, "URegistryTestForm"), false);
+        // Values left by an earlier run are emptied, so that only this run's save can restore them.
+        foreach (string name in new[] { "Text1", "Password1", "Check1", "Combo1", "List1", "Number1", "Default1" })
+        {
+            URegistry.SetRegistry("URegistryTestForm", name, "");
+        }
         var form = new Form { Name = "URegistryTestForm" };
         var text = new TextBox { Name = "Text1", Text = "plain" };
         var password = new TextBox { Name = "Password1", Text = "secret", UseSystemPasswordChar = true };
