@@ -121,7 +121,7 @@ namespace cmntAndCpyrgt
 					memoryStream = new MemoryStream(array5);
 					RijndaelManaged rijndaelManaged = new RijndaelManaged();
 					cryptoStream = new CryptoStream(memoryStream, rijndaelManaged.CreateDecryptor(array3, array4), CryptoStreamMode.Read);
-					StreamReader streamReader = new StreamReader(cryptoStream);
+					StreamReader streamReader = new StreamReader(cryptoStream, Encoding.Default);
 					result = streamReader.ReadToEnd();
 				}
 				else
@@ -512,7 +512,7 @@ namespace cmntAndCpyrgt
 								string registry3 = cmntAndCpyrgt.URegistry.GetRegistry(key_name, control2.Name);
 								try
 								{
-									int num2 = int.Parse(registry3);
+									decimal num2 = decimal.Parse(registry3);
 									if (numericUpDown.Minimum <= (decimal)num2 && (decimal)num2 <= numericUpDown.Maximum && ((decimal)num2 - numericUpDown.Minimum) % numericUpDown.Increment == 0m)
 									{
 										decimal value = (decimal)num2;

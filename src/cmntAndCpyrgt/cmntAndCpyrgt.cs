@@ -307,6 +307,8 @@ namespace cmntAndCpyrgt
             {
                 try
                 {
+                    timer.Dispose();
+                    webBrowser.Dispose();
                 }
                 finally
                 {

@@ -10,7 +10,7 @@ public class FormsTests
     public void URegistryRestoresEveryControlOfAForm()
     {
         // Values left by an earlier run are emptied, so that only this run's save can restore them.
-        foreach (string name in new[] { "Text1", "Password1", "Check1", "Combo1", "List1", "Number1", "Default1" })
+        foreach (string name in new[] { "Text1", "Password1", "Check1", "Combo1", "List1", "Number1", "Number2", "Default1" })
         {
             URegistry.SetRegistry("URegistryTestForm", name, "");
         }
@@ -25,8 +25,9 @@ public class FormsTests
         var list = new ListBox { Name = "List1" };
         list.Items.AddRange(new object[] { "x", "y" });
         var number = new NumericUpDown { Name = "Number1", Value = 7 };
+        var fraction = new NumericUpDown { Name = "Number2", DecimalPlaces = 1, Increment = 0.5m, Value = 2.5m };
         panel.Controls.Add(check);
-        form.Controls.AddRange(new Control[] { text, password, panel, combo, list, number });
+        form.Controls.AddRange(new Control[] { text, password, panel, combo, list, number, fraction });
 
         URegistry.SetRegistry(form);
         text.Text = password.Text = "";
@@ -34,6 +35,7 @@ public class FormsTests
         combo.SelectedIndex = 0;
         list.Items.Clear();
         number.Value = 3;
+        fraction.Value = 1;
         URegistry.GetRegistry(form);
 
         Assert.Equal("plain", text.Text);
@@ -42,6 +44,7 @@ public class FormsTests
         Assert.Equal("beta", combo.Text);
         Assert.Equal(new[] { "x", "y" }, list.Items.Cast<string>());
         Assert.Equal(7, number.Value);
+        Assert.Equal(2.5m, fraction.Value);
         Assert.NotEqual("secret", URegistry.GetRegistry("URegistryTestForm", "Password1"));
         Assert.Equal("secret", URegistry.GetRegistryEx("URegistryTestForm", "Password1"));
 
