@@ -135,7 +135,7 @@ namespace cmntAndCpyrgt
                 {
                     int pre = ControlStatList[i].status;
                     int data = status[i];
-                    ControlStat data_col = ControlStatList[i];
+                    ControlStat controlStat = ControlStatList[i];
                     // A -1 or any value other than 0 or 1 leaves that control as it was. For
                     // example, {1,-1,0} turns the first control on, keeps the second, and turns
                     // the third off.
@@ -143,7 +143,7 @@ namespace cmntAndCpyrgt
                     {
                         if (data == 1 || data == 0)
                         {
-                            data_col.status = data;
+                            controlStat.status = data;
                         }
                     }
                     // StatusChanged is raised only for controls whose status actually changed, so
@@ -152,8 +152,7 @@ namespace cmntAndCpyrgt
                     {
                         if (StatusChanged != null)
                         {
-                            int stat = ControlStatList[i].status;
-                            StatusChanged(ControlStatList[i].control, stat);
+                            StatusChanged(ControlStatList[i].control, ControlStatList[i].status);
                         }
                     }
                 }
@@ -301,7 +300,7 @@ namespace cmntAndCpyrgt
         /// <summary>
         ///  リソースを解放する
         /// </summary>
-        protected override void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
+        protected override void Dispose(bool disposing)
         {
             if (disposing)
             {
