@@ -16,8 +16,8 @@ namespace cmntAndCpyrgt
         {
             // Only a tag already present on the image or borrowed from the default picture is
             // updated; nothing is written when none can be had.
-            PropertyItem dateTimeOriginal = GetPropertyItem(ToImage, 0x132);
-            if (dateTimeOriginal != null){
+            PropertyItem dateTime = GetPropertyItem(ToImage, 0x132);
+            if (dateTime != null){
 
                 // The format gives 19 characters; with the terminator that is 20 bytes.
                 IntPtr ip = System.Runtime.InteropServices.Marshal.StringToHGlobalUni(now.ToString("yyyy:MM:dd HH:mm:ss"));
@@ -27,19 +27,18 @@ namespace cmntAndCpyrgt
                     sbyte* str = (sbyte*)ip.ToPointer();
                     // The buffer is sized to the existing item's Len, so the tag keeps its length
                     // and the conversion writes at most Len bytes from the null-terminated string.
-                    sbyte* pValue = (sbyte*)UCompress.DllUCompressAuth.@new((uint)dateTimeOriginal.Len);
-                    UCompress.DllUCompressAuth.WideCharToMultiByte(0, 0, str, -1, pValue, dateTimeOriginal.Len, 0, 0);
+                    sbyte* pValue = (sbyte*)UCompress.DllUCompressAuth.@new((uint)dateTime.Len);
+                    UCompress.DllUCompressAuth.WideCharToMultiByte(0, 0, str, -1, pValue, dateTime.Len, 0, 0);
 
                     // Freed once converted, since only pValue is read after this.
                     System.Runtime.InteropServices.Marshal.FreeHGlobal(ip);
 
-                    for (int i = 0; i < dateTimeOriginal.Len; i++)
+                    for (int i = 0; i < dateTime.Len; i++)
                     {
-                        byte b1 = (byte)pValue[i];
-                        dateTimeOriginal.Value[i] = b1;
+                        dateTime.Value[i] = (byte)pValue[i];
                     }
                 }
-                ToImage.SetPropertyItem(dateTimeOriginal);
+                ToImage.SetPropertyItem(dateTime);
             }
         }
 
@@ -104,72 +103,56 @@ namespace cmntAndCpyrgt
         }
         public static Image BitmapCopy(Image source, Size newSize)
         {
-            int i;
-            float b;
-            float DH;
-            float DW;
+            float scale;
+            float heightScale;
+            float widthScale;
 
-            int[] ids;
-            PropertyItem item;
-            int id;
-
-            // Fits inside newSize keeping the aspect ratio: 400x300 into 200x200 gives DW 0.5, DH
-            // 0.67, b 0.5, result 200x150.
-            DW = (float)newSize.Width / (float)source.Width;
-            DH = (float)newSize.Height / (float)source.Height;
-            if (DW < DH)
+            // Fits inside newSize keeping the aspect ratio: 400x300 into 200x200 gives widthScale
+            // 0.5, heightScale 0.67, scale 0.5, result 200x150.
+            widthScale = (float)newSize.Width / source.Width;
+            heightScale = (float)newSize.Height / source.Height;
+            if (widthScale < heightScale)
             {
-                b = DW;
-                newSize.Height = (int)(source.Height * DW);
+                scale = widthScale;
+                newSize.Height = (int)(source.Height * widthScale);
             }
             else
             {
-                b = DH;
-                newSize.Width = (int)(source.Width * DH);
+                scale = heightScale;
+                newSize.Width = (int)(source.Width * heightScale);
             }
 
             Bitmap NewImg = new Bitmap(source, newSize);
 
             //解像度設定
-            NewImg.SetResolution(source.HorizontalResolution * b, source.VerticalResolution * b);
+            NewImg.SetResolution(source.HorizontalResolution * scale, source.VerticalResolution * scale);
 
             //PropItem設定
-            ids = source.PropertyIdList;
-            foreach (int propId in ids)
+            foreach (int id in source.PropertyIdList)
             {
-                id = propId;
-                item = source.GetPropertyItem(id);
-                NewImg.SetPropertyItem(item);
+                NewImg.SetPropertyItem(source.GetPropertyItem(id));
             }
 
             return NewImg;
         }
         /// <summary>
-        /// Same size, so b is 1 and resolution is unchanged.
+        /// Same size, so the scale is 1 and resolution is unchanged.
         /// </summary>
         public static Image BitmapCopy(Image source)
         {
-            Size t = source.Size;
-            Size t2 = source.Size;
-            Size newSize = new Size((int)Math.Round((double)t2.Width), (int)Math.Round((double)t.Height));
-            return UExif.BitmapCopy(source, newSize);
+            return UExif.BitmapCopy(source, source.Size);
         }
 
         public static PropertyItem GetPropertyItem(Image Img, int ExifID)
         {
             Image DefaultImageOld;
-            PropertyItem check = null;
+            PropertyItem item = null;
 
-            DefaultImageOld = null;
-
-            int[] cnt;
-            Exception eImg;
-            Exception eDefImg = null;
             try
             {
                 // GetPropertyItem throws when the tag is absent, so the fallback lives in the
                 // catch.
-                check = Img.GetPropertyItem(ExifID);
+                item = Img.GetPropertyItem(ExifID);
             }
             catch (Exception)
             {
@@ -188,8 +171,7 @@ namespace cmntAndCpyrgt
                     }
                     catch (Exception e2)
                     {
-                        eDefImg = e2;
-                        System.Windows.Forms.MessageBox.Show("DefaultImage.jpgを開くことができません" + "\r\n" + eDefImg.ToString(), System.Windows.Forms.Application.ProductName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                        System.Windows.Forms.MessageBox.Show("DefaultImage.jpgを開くことができません" + "\r\n" + e2.ToString(), System.Windows.Forms.Application.ProductName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                         // DefaultImage stays null, so the next call tries loading again.
                         return null;
                     }
@@ -197,32 +179,30 @@ namespace cmntAndCpyrgt
 
                 try
                 {
-                    check = DefaultImage.GetPropertyItem(ExifID);
+                    item = DefaultImage.GetPropertyItem(ExifID);
                 }
                 catch (Exception err)
                 {
-                    eImg = err;
-                    cnt = DefaultImage.PropertyIdList;
-                    if (0 < cnt.Length)
+                    int[] ids = DefaultImage.PropertyIdList;
+                    if (0 < ids.Length)
                     {
                         // Borrows the first item and retags it as ExifID when the default picture
                         // lacks that tag too.
-                        int id = cnt[0];
-                        check = DefaultImage.GetPropertyItem(id);
+                        item = DefaultImage.GetPropertyItem(ids[0]);
 
                         //バイナリを修整するため必要
-                        SetPropItemHeader(check, ExifID);
+                        SetPropItemHeader(item, ExifID);
                     }
 
                     // Reached with null when the default picture has no items at all.
-                    if (check == null)
+                    if (item == null)
                     {
-                        System.Windows.Forms.MessageBox.Show("Exif情報の準備ができません。" + "\r\n" + eImg.ToString(), System.Windows.Forms.Application.ProductName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                        System.Windows.Forms.MessageBox.Show("Exif情報の準備ができません。" + "\r\n" + err.ToString(), System.Windows.Forms.Application.ProductName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                         return null;
                     }
                 }
             }
-            return check;
+            return item;
         }
 
         protected virtual void Dispose(bool disposing)
