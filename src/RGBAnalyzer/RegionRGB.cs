@@ -108,10 +108,10 @@ namespace RGBAnalyzer
         /// The argument is used as a list index, not as a processing number. After a removal the
         /// later items shift down, and an index out of range throws ArgumentOutOfRangeException.
         /// </summary>
-        public void Remove(short num)
+        public void Remove(short index)
         {
 
-            regions.RemoveAt(num);
+            regions.RemoveAt(index);
         }
 
         /// <summary>
