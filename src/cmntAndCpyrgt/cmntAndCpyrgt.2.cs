@@ -40,9 +40,9 @@ namespace cmntAndCpyrgt
 				cryptoStream.Write(bytesIn, 0, bytesIn.Length);
 				cryptoStream.FlushFinalBlock();
 				//暗号化されたデータを取得
-				byte[] array = memoryStream.ToArray();
+				byte[] encrypted = memoryStream.ToArray();
 				//暗号化されたデータと鍵とIVを連結して、16進数の文字列に変換する
-				foreach (byte b in array)
+				foreach (byte b in encrypted)
 				{
 					result += b.ToString("X2");
 				}
@@ -77,50 +77,48 @@ namespace cmntAndCpyrgt
 			CryptoStream cryptoStream = null;
 			try
 			{
-				char[] array = Decode.ToCharArray();
+				char[] digits = Decode.ToCharArray();
 				int i = 0;
-				while (i < array.Length)
+				while (i < digits.Length)
 				{
-					char c = array[i];
-					bool flag = c <= '9';
-					if (flag)
+					char c = digits[i];
+					if (c <= '9')
 					{
-						array[i] = unchecked((char)(c - 48));
+						digits[i] = (char)(c - '0');
 					}
 					else
 					{
-						array[i] = unchecked((char)(c - 55));
+						digits[i] = (char)(c - 'A' + 10);
 					}
 					i++;
 				}
-				byte[] array2 = new byte[array.Length / 2];
-				for (int j = 0; j < array2.Length; j++)
+				byte[] bytes = new byte[digits.Length / 2];
+				for (int j = 0; j < bytes.Length; j++)
 				{
-					int num = j * 2;
-					array2[j] = unchecked((byte)(array[num + 1] + array[num] * 16));
+					int high = j * 2;
+					bytes[j] = (byte)(digits[high + 1] + digits[high] * 16);
 				}
-				byte[] array3 = new byte[32];
-				byte[] array4 = new byte[16];
-				int num2 = array2.Length - array3.Length - array4.Length;
-				if (num2 > 0)
+				byte[] key = new byte[32];
+				byte[] iV = new byte[16];
+				int encryptedLength = bytes.Length - key.Length - iV.Length;
+				if (encryptedLength > 0)
 				{
-					byte[] array5 = null;
-					array5 = new byte[num2];
-					for (int k = 0; k < array5.Length; k++)
+					byte[] encrypted = new byte[encryptedLength];
+					for (int k = 0; k < encrypted.Length; k++)
 					{
-						array5[k] = array2[k];
+						encrypted[k] = bytes[k];
 					}
-					for (int l = 0; l < array3.Length; l++)
+					for (int l = 0; l < key.Length; l++)
 					{
-						array3[l] = array2[array5.Length + l];
+						key[l] = bytes[encrypted.Length + l];
 					}
-					for (int m = 0; m < array4.Length; m++)
+					for (int m = 0; m < iV.Length; m++)
 					{
-						array4[m] = array2[array3.Length + (m + array5.Length)];
+						iV[m] = bytes[key.Length + (m + encrypted.Length)];
 					}
-					memoryStream = new MemoryStream(array5);
+					memoryStream = new MemoryStream(encrypted);
 					RijndaelManaged rijndaelManaged = new RijndaelManaged();
-					cryptoStream = new CryptoStream(memoryStream, rijndaelManaged.CreateDecryptor(array3, array4), CryptoStreamMode.Read);
+					cryptoStream = new CryptoStream(memoryStream, rijndaelManaged.CreateDecryptor(key, iV), CryptoStreamMode.Read);
 					StreamReader streamReader = new StreamReader(cryptoStream, Encoding.Default);
 					result = streamReader.ReadToEnd();
 				}
