@@ -228,14 +228,14 @@ namespace cmntAndCpyrgt
 
 		public static string GetValue(string Text, string TagName, bool withTag)
 		{
-			string text = "<" + TagName + ">";
-			string text2 = "</" + TagName + ">";
+			string openTag = "<" + TagName + ">";
+			string closeTag = "</" + TagName + ">";
 			string result;
 			if (!string.IsNullOrEmpty(Text))
 			{
-				int num = Text.IndexOf(text);
-				int num2 = Text.LastIndexOf(text2);
-				if (num == -1 || num2 == -1)
+				int start = Text.IndexOf(openTag);
+				int end = Text.LastIndexOf(closeTag);
+				if (start == -1 || end == -1)
 				{
 					result = "";
 				}
@@ -243,17 +243,17 @@ namespace cmntAndCpyrgt
 				{
 					if (!withTag)
 					{
-						num += text.Length;
-						num2 -= text2.Length;
+						start += openTag.Length;
+						end -= closeTag.Length;
 					}
-					int num3 = text2.Length + (num2 - num);
-					if (num3 <= 0)
+					int length = closeTag.Length + (end - start);
+					if (length <= 0)
 					{
 						result = "";
 					}
 					else
 					{
-						result = Text.Substring(num, num3);
+						result = Text.Substring(start, length);
 					}
 				}
 			}
@@ -266,10 +266,10 @@ namespace cmntAndCpyrgt
 
 		public static string SetValue(string Text, string TagName, string Value)
 		{
-			string value = cmntAndCpyrgt.UTag.GetValue(Text, TagName, true);
-			if (!string.IsNullOrEmpty(value))
+			string element = GetValue(Text, TagName, true);
+			if (!string.IsNullOrEmpty(element))
 			{
-				Text = Text.Replace(value, "");
+				Text = Text.Replace(element, "");
 			}
 			return string.Concat(new string[]
 			{
@@ -287,19 +287,18 @@ namespace cmntAndCpyrgt
 		public static List<string> GetList(string Text)
 		{
 			List<string> list = new List<string>();
-			string[] array = Text.Split(new string[]
+			string[] parts = Text.Split(new string[]
 			{
 				"<",
 				">"
 			}, StringSplitOptions.None);
-			int num = array.Length - 3;
-			for (int i = 0; i <= num; i++)
+			int last = parts.Length - 3;
+			for (int i = 0; i <= last; i++)
 			{
-				string text = array[i];
-				string text2 = array[i + 2];
-				if ("/" + text == text2)
+				string name = parts[i];
+				if ("/" + name == parts[i + 2])
 				{
-					list.Add(array[i]);
+					list.Add(name);
 				}
 			}
 			return list;
