@@ -334,13 +334,12 @@ namespace cmntAndCpyrgt
 
 		private static void SetRegistry(string key_name, Control control)
 		{
-			bool ok_flag = true;
 			foreach (Control control2 in control.Controls)
 			{
 				string fullName = control2.GetType().FullName;
 				if (fullName == "System.Windows.Forms.TextBox")
 				{
-					if (((TextBox)control2).UseSystemPasswordChar == ok_flag)
+					if (((TextBox)control2).UseSystemPasswordChar)
 					{
 						cmntAndCpyrgt.URegistry.SetRegistryEx(key_name, control2.Name, ((TextBox)control2).Text);
 					}
@@ -354,7 +353,7 @@ namespace cmntAndCpyrgt
 					if (fullName == "System.Windows.Forms.CheckBox")
 					{
 						string value;
-						if (((CheckBox)control2).Checked == ok_flag)
+						if (((CheckBox)control2).Checked)
 						{
 							value = "True";
 						}
@@ -385,8 +384,7 @@ namespace cmntAndCpyrgt
 							{
 								if (fullName == "System.Windows.Forms.NumericUpDown")
 								{
-									decimal value2 = ((NumericUpDown)control2).Value;
-									cmntAndCpyrgt.URegistry.SetRegistry(key_name, control2.Name, value2.ToString());
+									cmntAndCpyrgt.URegistry.SetRegistry(key_name, control2.Name, ((NumericUpDown)control2).Value.ToString());
 								}
 							}
 						}
@@ -448,13 +446,12 @@ namespace cmntAndCpyrgt
 
 		private static void GetRegistry(string key_name, Control control)
 		{
-			bool ok_flag = true;
 			foreach (Control control2 in control.Controls)
 			{
 				string fullName = control2.GetType().FullName;
 				if (fullName == "System.Windows.Forms.TextBox")
 				{
-					if (((TextBox)control2).UseSystemPasswordChar == ok_flag)
+					if (((TextBox)control2).UseSystemPasswordChar)
 					{
 						((TextBox)control2).Text = cmntAndCpyrgt.URegistry.GetRegistryEx(key_name, control2.Name);
 					}
@@ -509,11 +506,10 @@ namespace cmntAndCpyrgt
 								string registry3 = cmntAndCpyrgt.URegistry.GetRegistry(key_name, control2.Name);
 								try
 								{
-									decimal num2 = decimal.Parse(registry3);
-									if (numericUpDown.Minimum <= (decimal)num2 && (decimal)num2 <= numericUpDown.Maximum && ((decimal)num2 - numericUpDown.Minimum) % numericUpDown.Increment == 0m)
+									decimal number = decimal.Parse(registry3);
+									if (numericUpDown.Minimum <= number && number <= numericUpDown.Maximum && (number - numericUpDown.Minimum) % numericUpDown.Increment == 0m)
 									{
-										decimal value = (decimal)num2;
-										numericUpDown.Value = value;
+										numericUpDown.Value = number;
 									}
 								}
 								catch (Exception)
@@ -540,7 +536,6 @@ namespace cmntAndCpyrgt
 			{
 				key_name = Path.Combine(System.Windows.Forms.Application.ProductName, key_name);
 			}
-			string result4;
 			try
 			{
 				registryKey = Registry.CurrentUser.OpenSubKey(key_name);
@@ -552,8 +547,7 @@ namespace cmntAndCpyrgt
 					{
 						result = "";
 					}
-					result4 = result;
-					return result4;
+					return result;
 				}
 			}
 			catch (ArgumentException)
@@ -586,8 +580,7 @@ namespace cmntAndCpyrgt
 
 		public static void SetDefault(string key_name, string name, string value, bool forced)
 		{
-			bool ok_flag = true;
-			if (forced == ok_flag || string.IsNullOrEmpty(cmntAndCpyrgt.URegistry.GetRegistry(key_name, name)) == ok_flag)
+			if (forced || string.IsNullOrEmpty(cmntAndCpyrgt.URegistry.GetRegistry(key_name, name)))
 			{
 				cmntAndCpyrgt.URegistry.SetRegistry(key_name, name, value);
 			}
